@@ -1,0 +1,16 @@
+using GooglePlayGames.Native.PInvoke;
+
+#if UNITY_ANDROID
+using GooglePlayGames.Android;
+#endif
+
+namespace GooglePlayGames.BasicApi.Multiplayer
+{
+    public class Player : PlayGamesUserProfile
+    {
+        internal Player(string displayName, string playerId, string avatarUrl)
+            : base(displayName, playerId, avatarUrl)
+        {
+        }
+    }
+}
