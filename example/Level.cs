@@ -35,6 +35,7 @@ public class Level
 		endMatt.StopMenu = StopMenu = new GameObject("StopMenu");
 		Start = new GameObject("start");
 		Start.AddComponent<Collider>();
+		Start.AddComponent<StartLine>().EndMat = EndMat;
 		GenderScript genderScript = new GameObject("Characters").AddComponent<GenderScript>();
 		genderScript.femobj = Female = new GameObject("Female");
 		genderScript.maleobj = Male = new GameObject("Male");

@@ -165,6 +165,7 @@ public class GiveForce : MonoBehaviour
                 GiveForce.Score += 10;
             }
             UIText.text = "Score = " + Score + " Health: " + Math.Round(Health);
+            doublestraihtCNT += 1;
 
         }
     }

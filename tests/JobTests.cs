@@ -81,7 +81,7 @@ public class JobTests
 		Assert.Equal(0, GiveForce.Score);
 		level.Run("wait 0.1");
 		Assert.Equal(points, GiveForce.Score);
-		Assert.Equal(key == "B" ? 0 : 1, GiveForce.doubletwistCNT + GiveForce.doublestraihtCNT + GiveForce.tripleCNT);
+		Assert.Equal(1, GiveForce.doubletwistCNT + GiveForce.doublestraihtCNT + GiveForce.tripleCNT);
 	}
 
 	[Theory]
@@ -197,5 +197,26 @@ public class JobTests
 		Assert.False(level.StopMenu.activeSelf);
 		Run(level, "press V", "enter EndMat ThirdPersonController");
 		Assert.False(GiveForce.Amstopped);
+	}
+
+	[Fact]
+	public void StartLinePutsThePlayerOnTrackUntilTheEndMat()
+	{
+		Level level = Started();
+		Run(level, "enter start ThirdPersonController", "press B", "release B", "wait 2.5");
+		Assert.Equal(50, GiveForce.Score);
+		Assert.False(level.Start.GetComponent<Collider>().enabled);
+		Run(level, "enter EndMat ThirdPersonController", "wait 1", "press V", "release V", "press B", "release B", "wait 2.5");
+		Assert.Equal(60, GiveForce.Score);
+	}
+
+	[Fact]
+	public void DoubleStraightAllowsFourAfterAStop()
+	{
+		Level level = Started();
+		Run(level, "press V", "release V", "press V", "release V");
+		for (int flip = 1; flip <= 5; flip++)
+			Run(level, "press B", "release B", "wait 2.5");
+		Assert.Equal(40, GiveForce.Score);
 	}
 }
