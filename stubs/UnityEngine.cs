@@ -65,7 +65,7 @@ namespace UnityEngine
 	public static class Engine
 	{
 		public const float StepTime = 0.02f;
-		public static int frame;
+		static int frame;
 		public static float time => frame * StepTime;
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly List<(IEnumerator routine, float wake)> routines = new List<(IEnumerator, float)>();
