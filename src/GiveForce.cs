@@ -23,7 +23,7 @@ public class GiveForce : MonoBehaviour
     public static bool OnTrack;
 
     public static int doubletwistCNT;
-    public static int doublestraihtCNT;
+    public static int doublestraightCNT;
     public static int tripleCNT;
     public static int whipCNT;
     public static bool Amstopped;
@@ -147,9 +147,9 @@ public class GiveForce : MonoBehaviour
 
     IEnumerator WaitABitDOUB()
     {
-        // Runs only while doublestraihtCNT is at most 10. Points are added after the 2.5 second
+        // Runs only while doublestraightCNT is at most 10. Points are added after the 2.5 second
         // lock, so OnTrack is read at that time: 50 on track, 10 off.
-        if (!GiveForce.Amstopped && doublestraihtCNT <= 10)
+        if (!GiveForce.Amstopped && doublestraightCNT <= 10)
         {
 	        
             this.GetComponent<Rigidbody>().AddForce(0, 8f, 0, ForceMode.Impulse);
@@ -165,7 +165,7 @@ public class GiveForce : MonoBehaviour
                 GiveForce.Score += 10;
             }
             UIText.text = "Score = " + Score + " Health: " + Math.Round(Health);
-            doublestraihtCNT += 1;
+            doublestraightCNT += 1;
 
         }
     }
@@ -241,7 +241,7 @@ public class GiveForce : MonoBehaviour
                 // Setting each counter to 7 leaves 4 more of each flip (7 to 10) after every stop,
                 // and whipCNT 20 leaves 21 jumps (20 to 40).
                 doubletwistCNT = 7;
-                doublestraihtCNT = 7;
+                doublestraightCNT = 7;
                 tripleCNT = 7;
                 whipCNT = 20;
             }

@@ -12,7 +12,7 @@ public class JobTests
 	{
 		GiveForce.Health = health;
 		GiveForce.OnTrack = GiveForce.Amstopped = false;
-		GiveForce.doubletwistCNT = GiveForce.doublestraihtCNT = GiveForce.tripleCNT = GiveForce.whipCNT = 0;
+		GiveForce.doubletwistCNT = GiveForce.doublestraightCNT = GiveForce.tripleCNT = GiveForce.whipCNT = 0;
 		PlayGamesPlatform.Instance.reportedScore = null;
 		Level level = new Level(gender);
 		level.Run("wait 0.02");
@@ -81,7 +81,7 @@ public class JobTests
 		Assert.Equal(0, GiveForce.Score);
 		level.Run("wait 0.1");
 		Assert.Equal(points, GiveForce.Score);
-		Assert.Equal(1, GiveForce.doubletwistCNT + GiveForce.doublestraihtCNT + GiveForce.tripleCNT);
+		Assert.Equal(1, GiveForce.doubletwistCNT + GiveForce.doublestraightCNT + GiveForce.tripleCNT);
 	}
 
 	[Theory]
@@ -91,7 +91,7 @@ public class JobTests
 	public void FlipRefusedWithAnotherFlipKeyWhileStoppedOrPastItsCounter(string before, string flip, int counters)
 	{
 		Level level = Started();
-		GiveForce.doubletwistCNT = GiveForce.doublestraihtCNT = GiveForce.tripleCNT = counters;
+		GiveForce.doubletwistCNT = GiveForce.doublestraightCNT = GiveForce.tripleCNT = counters;
 		level.Run(before);
 		int impulses = Impulses(level);
 		Run(level, flip, "wait 3");
@@ -119,7 +119,7 @@ public class JobTests
 		Level level = Started();
 		Run(level, "press V", "release V");
 		Assert.True(GiveForce.Amstopped && level.ButtomStart.activeSelf && !level.ButtomStop.activeSelf);
-		Assert.Equal(new[] { 7, 7, 7, 20 }, new[] { GiveForce.doubletwistCNT, GiveForce.doublestraihtCNT, GiveForce.tripleCNT, GiveForce.whipCNT });
+		Assert.Equal(new[] { 7, 7, 7, 20 }, new[] { GiveForce.doubletwistCNT, GiveForce.doublestraightCNT, GiveForce.tripleCNT, GiveForce.whipCNT });
 		level.Run("press V");
 		Assert.Equal("HumanoidWalk 0 0", Anim(level).state);
 		Assert.False(GiveForce.Amstopped || level.ButtomStart.activeSelf || !level.ButtomStop.activeSelf);
