@@ -54,13 +54,13 @@ public class GiveForce : MonoBehaviour
         // every physics step.
         if (Amstopped) {
 
-            float CFInputHorizontal = ControlFreak2.CF2Input.GetAxis("Horizontal");
+            float horizontal = ControlFreak2.CF2Input.GetAxis("Horizontal");
             float vertical = ControlFreak2.CF2Input.GetAxis("Vertical");
 
-            if (cando && Amstopped && (vertical != 0 || CFInputHorizontal != 0)) {
+            if (cando && Amstopped && (vertical != 0 || horizontal != 0)) {
                 StartCoroutine(WaitUntilCanWalkAgain());
             }
-            else if (Amstopped && vertical == 0 && CFInputHorizontal == 0) {
+            else if (Amstopped && vertical == 0 && horizontal == 0) {
                 anim.Play("StopIdle 0");
             }
         }
@@ -108,11 +108,11 @@ public class GiveForce : MonoBehaviour
 
     }
 
-    IEnumerator DoJump(float matime)
+    IEnumerator DoJump(float delay)
     {
         if (!GiveForce.Amstopped && SpaceD == true && whipCNT <= 40)
         {
-            yield return new WaitForSeconds(matime);
+            yield return new WaitForSeconds(delay);
           
             this.GetComponent<Rigidbody>().AddForce(0, 4f, 0, ForceMode.Impulse);
             if (OnTrack)
@@ -300,7 +300,7 @@ public class GiveForce : MonoBehaviour
     /// reach just above 99: 98.9 becomes 99.15. From 50, reaching 99 takes 196 ticks, about 392
     /// seconds.
     /// </summary>
-    IEnumerator GiveSLowHealth() {
+    IEnumerator GiveSlowHealth() {
         if (Amstopped) {
             CanGiveHealthAgain = false;
             if (Health < 99) {
@@ -315,7 +315,7 @@ public class GiveForce : MonoBehaviour
     void Update()
     {
         if (Amstopped && CanGiveHealthAgain) {
-            StartCoroutine(GiveSLowHealth());
+            StartCoroutine(GiveSlowHealth());
         }
 
         if (GiveForce.Health <= 0)
