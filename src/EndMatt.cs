@@ -23,22 +23,22 @@ public class EndMatt : MonoBehaviour {
 		if(other.gameObject.name.Contains("ThirdPersonController")){
 			ButtomStart.SetActive(true);
 			ButtomStop.SetActive(false);
-			StartCoroutine(ShowMen());
+			StartCoroutine(ShowMenu());
 			GiveForce.OnTrack=false;
 			other.GetComponent<Animator>().Play("StopRun");
 			GiveForce.Amstopped=true;
-			StartCoroutine(WaitA());
+			StartCoroutine(HandTriggerToStart());
 		}
 	}
 
-	IEnumerator ShowMen(){
+	IEnumerator ShowMenu(){
 
 		StopMenu.SetActive (true);
 		yield return new WaitForSeconds (4F);
 		StopMenu.SetActive (false);
 	}
 
-	IEnumerator WaitA(){
+	IEnumerator HandTriggerToStart(){
 		
 		yield return new WaitForSeconds (1F);
 		// After one second, the finish hands the trigger role to the object named "start" and
